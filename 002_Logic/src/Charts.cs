@@ -142,7 +142,8 @@ namespace Logic
 		public enum ChartDataType {
 			Expenses,
 			Income,
-			Savings
+			Savings,
+			SavingsOnlyPositives = Savings
 		}
 	}
 }
