@@ -640,7 +640,7 @@ namespace ppcExpense
         private void FrmExpense_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             // Closing this form ends the whole application.
-            Application.Exit();
+            Application.ExitThread();
         }
 
         /// <summary>

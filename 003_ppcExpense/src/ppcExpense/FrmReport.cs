@@ -776,7 +776,7 @@ namespace ppcExpense
         private void FrmReport_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             // Closing this form exits the whole application.
-            Application.Exit();
+            Application.ExitThread();
         }
 
         private void lvResults_ItemActivate(object sender, EventArgs e)
