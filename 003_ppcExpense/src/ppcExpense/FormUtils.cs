@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 
 namespace ppcExpense
@@ -99,12 +100,14 @@ namespace ppcExpense
         }
 
         /// <summary>
-        /// Opens the calendar of the picker: the F4 key drops it down.
+        /// Opens the calendar of the picker: the F4 key drops it down. The key is handed to the
+        /// picker's own key handling, since Mono's SendKeys sends F4 as the letter S.
         /// </summary>
         public static void OpenDateTimePicker(DateTimePicker picker)
         {
             picker.Focus();
-            SendKeys.Send("{F4}");
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(picker, new object[] { new KeyEventArgs(Keys.F4) });
         }
     }
 }

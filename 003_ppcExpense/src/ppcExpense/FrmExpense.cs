@@ -268,6 +268,12 @@ namespace ppcExpense
             h = (int)FormUtils.ScaleFactor.Height;
             modifyMode = false;
             newExpenses = new List<Entities.Expense>();
+
+            // On the desktop a label takes the tap that the device hands on to the form, so the
+            // labels hand it on, in form coordinates.
+            MouseEventHandler handOn = (s, e) => FrmExpense_MouseDown(this, new MouseEventArgs(e.Button, e.Clicks, e.X + ((Control)s).Left, e.Y + ((Control)s).Top, e.Delta));
+            lblSubtype.MouseDown += handOn;
+            lblDate.MouseDown += handOn;
 		}
 
         public void ResetFormAndFocus()

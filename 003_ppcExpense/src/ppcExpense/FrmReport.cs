@@ -47,6 +47,12 @@ namespace ppcExpense
             // This forces the first Resize to lay out controls even if the bounds match
             // prevBounds.
             this.forceResize = true;
+
+            // On the desktop a label takes the tap that the device hands on to the form, so the
+            // labels hand it on, in form coordinates.
+            MouseEventHandler handOn = (s, e) => FrmReport_MouseDown(this, new MouseEventArgs(e.Button, e.Clicks, e.X + ((Control)s).Left, e.Y + ((Control)s).Top, e.Delta));
+            lblReportFrom.MouseDown += handOn;
+            lblReportTo.MouseDown += handOn;
         }
 
         /// <summary>
