@@ -95,7 +95,6 @@ namespace ppcExpense
         /// </summary>
         public static void OpenComboBox(ComboBox comboBox)
         {
-            comboBox.Focus();
             comboBox.DroppedDown = true;
         }
 
