@@ -100,7 +100,7 @@ namespace ppcExpense.Tests
             ContextMenu menu = TestFiles.Get<ContextMenu>(form, "contextMenuCopyPaste");
             Assert.Same(menu, tbAmount.ContextMenu);
             // Showing the menu would wait for a tap; it only records the control it was shown on.
-            typeof(ContextMenu).GetField("src_control", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(menu, tbAmount);
+            TestFiles.Set(menu, "src_control", tbAmount);
 
             tbAmount.Text = "42.5";
             TestFiles.Get<MenuItem>(form, "miCopy").PerformClick();

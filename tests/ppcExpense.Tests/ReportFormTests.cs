@@ -189,11 +189,11 @@ namespace ppcExpense.Tests
             TestFiles.Get<List<Expense>>(report, "itemsToDelete").Add(milk);
 
             // The confirmation box deactivates the report too, which must not write yet.
-            report.GetType().GetField("suppressDeactivate", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(report, true);
+            TestFiles.Set(report, "suppressDeactivate", true);
             TestFiles.Call(report, "FrmReport_Deactivate", report, EventArgs.Empty);
             Assert.Equal(6, TestFiles.ReadRepository().Length);
 
-            report.GetType().GetField("suppressDeactivate", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(report, false);
+            TestFiles.Set(report, "suppressDeactivate", false);
             TestFiles.Call(report, "FrmReport_Deactivate", report, EventArgs.Empty);
             string[] lines = TestFiles.ReadRepository();
             Assert.Equal(5, lines.Length);

@@ -69,6 +69,11 @@ namespace ppcExpense.Tests
             return (T)target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
         }
 
+        public static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
+        }
+
         /// <summary>
         /// Calls a private handler of a form, e.g. Activated and Deactivate, which Xvfb without a
         /// window manager never raises.
