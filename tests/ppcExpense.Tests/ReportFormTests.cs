@@ -31,10 +31,8 @@ namespace ppcExpense.Tests
                 TestFiles.Record(Today, "Transport", "Fuel", "40", "car fuel"),
                 TestFiles.Record(Today, "Income", "Salary", "1000", "pay"));
 
-            // Report > resets the report; its From date is then moved back before Show.
-            TestFiles.ClickType(TestFiles.ShowMainForm(), "Food");
-            TestFiles.Get<Button>(FormUtils.ExpenseForm, "btnReport").PerformClick();
-            report = FormUtils.ReportForm;
+            // The From date is moved back before Show.
+            report = TestFiles.OpenReport();
             lvResults = TestFiles.Get<ListView>(report, "lvResults");
             TestFiles.Get<DateTimePicker>(report, "dtpFrom").Value = LastNewYearsEve;
             TestFiles.Get<Button>(report, "btnShow").PerformClick();

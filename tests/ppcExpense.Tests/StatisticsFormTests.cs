@@ -21,9 +21,7 @@ namespace ppcExpense.Tests
                 TestFiles.Record(PreviousMonth, "Income", "Salary", "1000", "previous month"));
 
             // More > on the report resets the statistics form.
-            TestFiles.ClickType(TestFiles.ShowMainForm(), "Food");
-            TestFiles.Get<Button>(FormUtils.ExpenseForm, "btnReport").PerformClick();
-            TestFiles.Get<Button>(FormUtils.ReportForm, "btnStatistic").PerformClick();
+            TestFiles.Get<Button>(TestFiles.OpenReport(), "btnStatistic").PerformClick();
             form = FormUtils.StatisticsForm;
         }
 

@@ -64,6 +64,16 @@ namespace ppcExpense.Tests
             }
         }
 
+        /// <summary>
+        /// Main form, a type, then Report >, which resets the report.
+        /// </summary>
+        public static FrmReport OpenReport()
+        {
+            ClickType(ShowMainForm(), "Food");
+            Get<Button>(FormUtils.ExpenseForm, "btnReport").PerformClick();
+            return FormUtils.ReportForm;
+        }
+
         public static T Get<T>(object target, string field)
         {
             return (T)target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
