@@ -9,8 +9,7 @@ namespace Microsoft.WindowsCE.Forms
     {
         Angle0 = 0,
         Angle90 = 90,
-        Angle180 = 180,
-        Angle270 = 270
+        Angle180 = 180
     }
 
     public static class SystemSettings
