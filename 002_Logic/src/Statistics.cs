@@ -252,11 +252,11 @@ namespace Logic
 				if (e.Date.CompareTo(endDate) > 0) endDate = e.Date;
 			}
 			var diff = endDate - startDate;
+			savings = income - totalExpenses;
 
-			// When the span is under one whole day, savings and avgD stay 0.
+			// When the span is under one whole day, avgD stays 0.
 			if (diff.Days > 0)
 			{
-				savings = income - totalExpenses;
 				avgD = totalExpenses / diff.Days;
 			}
 		}

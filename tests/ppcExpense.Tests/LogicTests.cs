@@ -166,11 +166,11 @@ namespace ppcExpense.Tests
             Statistics.AllYear(new DateTime(yearEnd.Year, 1, 1), yearEnd, out expenses, out savings, out income, out avgD);
             Assert.Equal(730.0 / yearEnd.DayOfYear, avgD);
 
-            // A span under one day leaves savings and the average at 0.
-            TestFiles.WriteRepository(TestFiles.Record(Today, "Income", "Salary", "50", ""));
+            // A span under one day leaves the average at 0, but not the savings.
+            TestFiles.WriteRepository(TestFiles.Record(Today, "Income", "Salary", "50", ""), TestFiles.Record(Today, "Fun", "Movies", "20", ""));
             DateTime from, to;
             Statistics.AllTime(out expenses, out savings, out income, out avgD, out from, out to);
-            Assert.Equal(new[] { 50.0, 0, 0 }, new[] { income, savings, avgD });
+            Assert.Equal(new[] { 50.0, 30, 0 }, new[] { income, savings, avgD });
         }
 
         [Fact]
