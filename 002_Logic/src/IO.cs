@@ -275,12 +275,15 @@ namespace Logic
 						bw.Write(line);
 					}
 
-					// The data file must exist here, or OpenText throws.
-					using (var streamReader = File.OpenText(FileSystem.RepositoryPath))
+					// A missing data file, as Clean leaves it, adds no data lines.
+					if (File.Exists(FileSystem.RepositoryPath))
 					{
-						while ((line = streamReader.ReadLine()) != null)
+						using (var streamReader = File.OpenText(FileSystem.RepositoryPath))
 						{
-							bw.Write(line);
+							while ((line = streamReader.ReadLine()) != null)
+							{
+								bw.Write(line);
+							}
 						}
 					}
 				}
@@ -310,7 +313,7 @@ namespace Logic
 					using (var writer = new StreamWriter(File.Create(FileSystem.RepositoryPath)))
 					{
 						string line = null;
-						while(abin.PeekChar() != -1)
+						while (fs.Position < fs.Length)
 						{
 							line = abin.ReadString();
 							writer.WriteLine(line);

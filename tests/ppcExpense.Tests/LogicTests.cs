@@ -98,7 +98,9 @@ namespace ppcExpense.Tests
         [Fact]
         public void BackupAndRestore_BringBackSettingsAndData()
         {
-            TestFiles.WriteRepository(TestFiles.Record(Today, "Food", "Groceries", "5", "kept"));
+            // A line of 128 characters or more takes a length of two bytes in the backup.
+            string[] records = { TestFiles.Record(Today, "Food", "Groceries", "5", "kept"), TestFiles.Record(Today, "Fun", "Travel", "80", new string('n', 175)) };
+            TestFiles.WriteRepository(records);
             string settings = File.ReadAllText(FileSystem.SettingsPath);
             string backup = Path.Combine(FileSystem.AppFolderPath, "backup.bin");
             IO.Backup(backup);
@@ -110,7 +112,14 @@ namespace ppcExpense.Tests
 
             IO.Restore(backup);
             Assert.Equal(settings, File.ReadAllText(FileSystem.SettingsPath));
-            Assert.Equal(new[] { TestFiles.Record(Today, "Food", "Groceries", "5", "kept") }, TestFiles.ReadRepository());
+            Assert.Equal(records, TestFiles.ReadRepository());
+
+            // A backup made after Clean holds the settings and no data.
+            IO.Clean();
+            IO.Backup(backup);
+            IO.Restore(backup);
+            Assert.Equal(settings, File.ReadAllText(FileSystem.SettingsPath));
+            Assert.Empty(TestFiles.ReadRepository());
         }
 
         [Fact]
