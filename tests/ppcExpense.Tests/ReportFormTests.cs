@@ -107,6 +107,32 @@ namespace ppcExpense.Tests
         }
 
         [Fact]
+        public void Show_ForNewDatesStartsAgainAtTheTypeLevelAndLeavesNoRowsIfTheLoadFails()
+        {
+            DateTimePicker dtpFrom = TestFiles.Get<DateTimePicker>(report, "dtpFrom");
+            Activate("Food");
+            Activate("Groceries");
+            dtpFrom.Value = Today.AddYears(-4);
+            TestFiles.Get<Button>(report, "btnShow").PerformClick();
+            Assert.Equal("Item Type", lvResults.Columns[0].Text);
+            Assert.False(TestFiles.Get<MenuItem>(report, "menuItemUp").Enabled);
+            Assert.False(TestFiles.Get<MenuItem>(report, "miDelete").Enabled);
+            Assert.Null(lvResults.ContextMenu);
+            Activate("Food");
+            Assert.Equal(new[] { "Groceries=109.00", "Restaurant=25.50", "Total=134.50" }, Rows().ToArray());
+
+            string[] records = TestFiles.ReadRepository();
+            TestFiles.WriteRepository("not a record");
+            dtpFrom.Value = Today;
+            TestFiles.AnswerMessageBox(() => TestFiles.Get<Button>(report, "btnShow").PerformClick());
+            Assert.Empty(lvResults.Items);
+
+            TestFiles.WriteRepository(records);
+            TestFiles.Get<Button>(report, "btnShow").PerformClick();
+            Assert.Equal(new[] { "Food=28.50", "Transport=40.00", "Total=68.50" }, Rows().ToArray());
+        }
+
+        [Fact]
         public void Sorting_ByTextDateOrAmountAndAgainReverses()
         {
             Click(report, "miShowHeader");

@@ -74,6 +74,30 @@ namespace ppcExpense.Tests
             return FormUtils.ReportForm;
         }
 
+        /// <summary>
+        /// Runs an action that shows a message box, and closes the box as its OK button would.
+        /// </summary>
+        public static void AnswerMessageBox(Action action)
+        {
+            using (Timer timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form form in Application.OpenForms)
+                    {
+                        if (form.Modal)
+                        {
+                            timer.Stop();
+                            form.Close();
+                            return;
+                        }
+                    }
+                };
+                timer.Start();
+                action();
+            }
+        }
+
         public static T Get<T>(object target, string field)
         {
             return (T)target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);

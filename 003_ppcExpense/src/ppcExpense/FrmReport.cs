@@ -745,9 +745,16 @@ namespace ppcExpense
                 {
                     detailsLevel = 0;
                     lvResults.Columns[0].Text = "Item Type";
+                    lvResults.ContextMenu = null;
+                    miModify.Enabled = false;
+                    miDelete.Enabled = false;
+                    menuItemUp.Enabled = false;
 
                     lastSelectedDateFrom = dtpFrom.Value;
                     lastSelectedDateTo = dtpTo.Value;
+                    // If the load fails, no rows of the old range stay and the next Show loads again.
+                    latestExpenseList = null;
+                    lvResults.Items.Clear();
                     List<Expense> expenses = IO.GetExpenses(dtpFrom.Value, dtpTo.Value);
                     latestExpenseList = expenses;
 
