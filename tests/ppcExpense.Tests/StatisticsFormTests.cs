@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Windows.Forms;
 using Xunit;
 
@@ -63,6 +64,16 @@ namespace ppcExpense.Tests
             Microsoft.Samples.PocketAnalyze.Chart chart = TestFiles.Get<Microsoft.Samples.PocketAnalyze.Chart>(form, "chart");
             // A bar per month: income less expenses, 0 where that is negative.
             Assert.Equal(new double[] { 0, 380, 70 }, (double[])TestFiles.Get<System.Collections.ArrayList>(chart, "values")[0]);
+
+            // With no data the scale still reads 0, left of the axis.
+            TestFiles.WriteRepository();
+            TestFiles.Get<MenuItem>(form, "mi3MonthsIncomeChart").PerformClick();
+            Bitmap image = (Bitmap)pictureChart.Image;
+            bool labelled = false;
+            for (int x = 0; x < 21 * (int)FormUtils.ScaleFactor.Width; x++)
+                for (int y = 0; y < image.Height; y++)
+                    labelled |= image.GetPixel(x, y) != image.GetPixel(0, 0);
+            Assert.True(labelled);
         }
     }
 }

@@ -49,9 +49,11 @@ namespace Microsoft.Samples.PocketAnalyze
 			get {
 				return new Size(width, height);
 			}
-			// Setting Size replaces the bitmap and graphics. Any bitmap returned by an earlier
-			// Paint is not the new one.
+			// Setting Size replaces the bitmap and graphics and disposes the old ones, so a bitmap
+			// returned by an earlier Paint is no longer valid.
 			set {
+				graphics.Dispose();
+				bitmap.Dispose();
 				this.width = value.Width;
 				this.height = value.Height;
 				bitmap = new Bitmap(width, height);
@@ -233,7 +235,8 @@ namespace Microsoft.Samples.PocketAnalyze
 			}
 							
 			// scale values (round to 3 significant digits)
-			int exp = (int)(Math.Floor(Math.Log10(maxY)));
+			// With nothing above 0, maxY has no logarithm and stays 0.
+			int exp = maxY > 0 ? (int)(Math.Floor(Math.Log10(maxY))) : 0;
 			int factor = 1;
 			if (exp > 2) {
 				factor = (int)(Math.Pow(10, (exp-2)));
@@ -269,6 +272,7 @@ namespace Microsoft.Samples.PocketAnalyze
 			
 			graphics.Clear(backColor);
 			SolidBrush textBrush = new SolidBrush(foreColor);
+			Pen gridPen = new Pen(gridColor);
 
 			// This doubles the step when each label would get fewer than 18 unscaled pixels of
 			// height. maxY/i3 is integer division.
@@ -280,8 +284,8 @@ namespace Microsoft.Samples.PocketAnalyze
 				if (showGridY) {
 					// When ShowGridY is set, a fainter line is also drawn half a step below each
 					// labelled line.
-					graphics.DrawLine(new Pen(gridColor), region.X-3, Convert.ToInt32(region.Y+region.Height-((j-i3/2+yy))*hStep), region.X+region.Width, Convert.ToInt32(region.Y+region.Height-((j-i3/2+yy))*hStep));
-					graphics.DrawLine(new Pen(gridColor), region.X-3, Convert.ToInt32(region.Y+region.Height-((j+yy))*hStep), region.X+region.Width, Convert.ToInt32(region.Y+region.Height-((j+yy))*hStep));
+					graphics.DrawLine(gridPen, region.X-3, Convert.ToInt32(region.Y+region.Height-((j-i3/2+yy))*hStep), region.X+region.Width, Convert.ToInt32(region.Y+region.Height-((j-i3/2+yy))*hStep));
+					graphics.DrawLine(gridPen, region.X-3, Convert.ToInt32(region.Y+region.Height-((j+yy))*hStep), region.X+region.Width, Convert.ToInt32(region.Y+region.Height-((j+yy))*hStep));
 				}
 				string label = (Math.Abs(j)).ToString();
 				graphics.DrawString(label, font, textBrush, 21*borderAdjust-graphics.MeasureString(label, font).Width, region.Y+region.Height-7*borderAdjust-(j+yy)*hStep);
@@ -289,7 +293,7 @@ namespace Microsoft.Samples.PocketAnalyze
 				
 			if (showGridX) {
 				for (int i=i1; i<=i2; i=i+k) {
-					graphics.DrawLine(new Pen(gridColor), Convert.ToInt32(region.X+(i+minX)*wStep), region.Y, Convert.ToInt32(region.X+(i+minX)*wStep), region.Y+region.Height+3);
+					graphics.DrawLine(gridPen, Convert.ToInt32(region.X+(i+minX)*wStep), region.Y, Convert.ToInt32(region.X+(i+minX)*wStep), region.Y+region.Height+3);
 				}
 			}
 	
@@ -311,9 +315,13 @@ namespace Microsoft.Samples.PocketAnalyze
 						graphics.FillRectangle(s, Convert.ToInt32(region.X+(k2+minX)*wStep-wStep/3), Convert.ToInt32(region.Y+region.Height-((cval/factor+yy))*hStep), Convert.ToInt32(wStep/1.5), Convert.ToInt32((series[k2]/factor+yy)*hStep)+(i > 0 ? 1 : 0));
 						graphics.DrawRectangle(p, Convert.ToInt32(region.X+(k2+minX)*wStep-wStep/3), Convert.ToInt32(region.Y+region.Height-((cval/factor+yy))*hStep), Convert.ToInt32(wStep/1.5), Convert.ToInt32((series[k2]/factor+yy)*hStep)+(i > 0 ? 1 : 0));
 					}
+					p.Dispose();
+					s.Dispose();
 				}
 				// erase base line
-				graphics.DrawLine(new Pen(backColor), region.X, region.Y+region.Height+1, region.X+region.Width, region.Y+region.Height+1);
+				using (Pen backPen = new Pen(backColor)) {
+					graphics.DrawLine(backPen, region.X, region.Y+region.Height+1, region.X+region.Width, region.Y+region.Height+1);
+				}
 			}
 			else {
 				for (int i=0; i<values.Count; i++) {
@@ -339,12 +347,16 @@ namespace Microsoft.Samples.PocketAnalyze
 						graphics.DrawEllipse(p, Convert.ToInt32(region.X+(k2+minX)*wStep-2), Convert.ToInt32(region.Y+region.Height-((x/factor+yy))*hStep-2), 4, 4);
 					}
 						graphics.DrawEllipse(p, Convert.ToInt32(region.X+(v.Length-1+minX)*wStep-2), Convert.ToInt32(region.Y+region.Height-((v[v.Length-1]/factor+yy))*hStep-2), 4, 4);
+					p.Dispose();
 				}
 			}
 			
 			Pen p2 = new Pen(foreColor);
 			graphics.DrawLine(p2, region.X, region.Y+region.Height, region.X+region.Width, region.Y+region.Height);
 			graphics.DrawLine(p2, region.X, region.Y+region.Height, region.X, region.Y);
+			p2.Dispose();
+			gridPen.Dispose();
+			textBrush.Dispose();
 
 			if (showTrend) {
 				trendValues = null;
@@ -381,7 +393,10 @@ namespace Microsoft.Samples.PocketAnalyze
 				tempG.FillRectangle(colorSquare, 5, (int)(k*step)+5, 10, 10);
 				tempG.DrawRectangle(p, 5, (int)(k*step)+5, 10, 10);
 				tempG.DrawString(seriesLabels[k].ToString(), font, textBrush, 20, k*step-1+5);
+				colorSquare.Dispose();
 			}
+			p.Dispose();
+			textBrush.Dispose();
 			tempG.Dispose();
 			return retVal;
 		}
