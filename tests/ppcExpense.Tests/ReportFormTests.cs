@@ -223,6 +223,16 @@ namespace ppcExpense.Tests
             Assert.Equal(5, lines.Length);
             Assert.DoesNotContain(lines, l => l.EndsWith("\tmilk"));
             Assert.EndsWith("\tout of range", lines[0]);
+
+            // The entries still listed follow their lines, so a Modify now writes the right one.
+            Activate("bread");
+            TestFiles.Get<Button>(report, "btnOk").PerformClick();
+            Click(report, "miModify");
+            TestFiles.Get<NumberTextBox>(FormUtils.ExpenseForm, "tbAmount").Text = "4.5";
+            TestFiles.Get<Button>(FormUtils.ExpenseForm, "btnAdd").PerformClick();
+            lines = TestFiles.ReadRepository();
+            Assert.Equal(TestFiles.Record(Today, "Food", "Groceries", "4.5", "bread"), lines[2]);
+            Assert.EndsWith("\tcar fuel", lines[3]);
         }
 
         [Fact]

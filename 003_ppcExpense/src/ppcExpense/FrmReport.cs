@@ -713,6 +713,20 @@ namespace ppcExpense
                 try
                 {
                     IO.DeleteExpenses(itemsToDelete);
+                    // Ids are line numbers, so each listed entry moves up by the lines deleted
+                    // before it, and a later Modify or Delete finds its own line.
+                    if (latestExpenseList != null)
+                    {
+                        foreach (Expense ex in latestExpenseList)
+                        {
+                            int deletedBefore = 0;
+                            foreach (Expense deleted in itemsToDelete)
+                            {
+                                if (deleted.Id < ex.Id) deletedBefore++;
+                            }
+                            ex.Id -= deletedBefore;
+                        }
+                    }
                 }
                 catch (Exception ex)
                 {
