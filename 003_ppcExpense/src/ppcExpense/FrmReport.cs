@@ -81,7 +81,6 @@ namespace ppcExpense
             lastSelectedDateFrom = dtpFrom.Value;
             lastSelectedDateTo = dtpTo.Value;
             latestExpenseList = null;
-            latestExpenseList = null;
             // The form returns to the type level with nothing drilled into.
             detailsLevel = 0;
         }
