@@ -965,7 +965,7 @@ namespace ppcExpense
                 this.SuspendLayout();
 
                 chart.Size = pictureChart.Size;
-                pictureChart.Image = (System.Drawing.Image)chart.Paint();
+                pictureChart.Image = chart.Paint();
 
                 this.ResumeLayout();
             }
@@ -1006,7 +1006,7 @@ namespace ppcExpense
                 List<Entities.Expense> expenses = IO.GetExpenses(from, to);
                 UpdateChartData(dataType, from, to, expenses);
                 chart.Size = pictureChart.Size;
-                pictureChart.Image = (System.Drawing.Image)chart.Paint();
+                pictureChart.Image = chart.Paint();
 
                 pictureChart.Visible = true;
 
