@@ -207,16 +207,16 @@ namespace Microsoft.Samples.PocketAnalyze
 			}
 
 			// calculate upper and lower bounds
-			int i1 = -1;
+			int firstIndex = -1;
 			// The first series sets the number of points. Both cumulative arrays are sized from
 			// it, so later series must not be longer.
-			int i2 = ((double[])values[0]).Length;
-			int k = 1;
+			int pointCount = ((double[])values[0]).Length;
+			int stepX = 1;
 			int minY = 0;
 			int maxY = 0;
 
 			if (barChart) {
-				double[] cumulative = new double[i2];
+				double[] cumulative = new double[pointCount];
 				foreach (double[] s in values) {
 					for (int i=0; i<s.Length; i++) {
 						cumulative[i] += s[i];
@@ -241,20 +241,20 @@ namespace Microsoft.Samples.PocketAnalyze
 			if (exp > 2) {
 				factor = (int)(Math.Pow(10, (exp-2)));
 			}
-			double tmp = Math.Pow(10, exp);
+			double magnitude = Math.Pow(10, exp);
 			// Values are rescaled to about three significant digits, and every plotted value is
-			// later divided by factor. For example, maxY 4321 gives exp 3, factor 10 and tmp 1000,
-			// so ceil(4.321)*1000/10 makes maxY 500. For maxY 9999 the result would be 1000, so
+			// later divided by factor. For example, maxY 4321 gives exp 3, factor 10 and
+			// magnitude 1000, so ceil(4.321)*1000/10 makes maxY 500. For maxY 9999 the result would be 1000, so
 			// factor becomes 100 and maxY becomes 100.
-			if (((int)(Math.Ceiling(maxY/tmp)*tmp/factor)) == 1000) factor *= 10;
-			maxY = ((int)(Math.Ceiling(maxY/tmp)*tmp/factor));
+			if (((int)(Math.Ceiling(maxY/magnitude)*magnitude/factor)) == 1000) factor *= 10;
+			maxY = ((int)(Math.Ceiling(maxY/magnitude)*magnitude/factor));
 	
 			// calculate steps
-			int i3 = (int)(Math.Pow(10, Math.Floor(Math.Log10((maxY-minY)/10))+1)/2);
-			if (i3 < 1) i3 = 1;
-			if (((maxY-minY)/i3) > 10) i3 *= 2;
+			int stepY = (int)(Math.Pow(10, Math.Floor(Math.Log10((maxY-minY)/10))+1)/2);
+			if (stepY < 1) stepY = 1;
+			if (((maxY-minY)/stepY) > 10) stepY *= 2;
 
-			int minX = -i1;
+			int minX = -firstIndex;
 			int yy = -minY;
 
 			System.Drawing.SizeF sf = FormUtils.ScaleFactor;
@@ -265,7 +265,7 @@ namespace Microsoft.Samples.PocketAnalyze
 	
 			// With zero width or a zero range the step would be infinite. It is forced to 0 so the
 			// Convert calls below receive finite values.
-			float wStep = (float)region.Width/(float)(i2-i1);
+			float wStep = (float)region.Width/(float)(pointCount-firstIndex);
 			float hStep = (float)region.Height/(float)(maxY-minY);
 			if (float.IsInfinity(wStep)) wStep = 0;
 			if (float.IsInfinity(hStep)) hStep = 0;
@@ -275,16 +275,16 @@ namespace Microsoft.Samples.PocketAnalyze
 			Pen gridPen = new Pen(gridColor);
 
 			// This doubles the step when each label would get fewer than 18 unscaled pixels of
-			// height. maxY/i3 is integer division.
-			if (maxY > 0 && ((height/borderAdjust)/(maxY/i3)) < 18) {
-				i3 *= 2;
+			// height. maxY/stepY is integer division.
+			if (maxY > 0 && ((height/borderAdjust)/(maxY/stepY)) < 18) {
+				stepY *= 2;
 			}
 
-			for (int j=minY; j<=maxY; j=j+i3) {
+			for (int j=minY; j<=maxY; j=j+stepY) {
 				if (showGridY) {
 					// When ShowGridY is set, a fainter line is also drawn half a step below each
 					// labelled line.
-					graphics.DrawLine(gridPen, region.X-3, Convert.ToInt32(region.Y+region.Height-((j-i3/2+yy))*hStep), region.X+region.Width, Convert.ToInt32(region.Y+region.Height-((j-i3/2+yy))*hStep));
+					graphics.DrawLine(gridPen, region.X-3, Convert.ToInt32(region.Y+region.Height-((j-stepY/2+yy))*hStep), region.X+region.Width, Convert.ToInt32(region.Y+region.Height-((j-stepY/2+yy))*hStep));
 					graphics.DrawLine(gridPen, region.X-3, Convert.ToInt32(region.Y+region.Height-((j+yy))*hStep), region.X+region.Width, Convert.ToInt32(region.Y+region.Height-((j+yy))*hStep));
 				}
 				string label = (Math.Abs(j)).ToString();
@@ -292,13 +292,13 @@ namespace Microsoft.Samples.PocketAnalyze
 			}
 				
 			if (showGridX) {
-				for (int i=i1; i<=i2; i=i+k) {
+				for (int i=firstIndex; i<=pointCount; i=i+stepX) {
 					graphics.DrawLine(gridPen, Convert.ToInt32(region.X+(i+minX)*wStep), region.Y, Convert.ToInt32(region.X+(i+minX)*wStep), region.Y+region.Height+3);
 				}
 			}
 	
 			if (barChart) {
-				double[] cumulative = new double[i2];
+				double[] cumulative = new double[pointCount];
 				for (int i=0; i<values.Count; i++) {
 					Pen p = new Pen(foreColor);
 					// colors, seriesLabels and values are parallel lists, so index i refers to the
