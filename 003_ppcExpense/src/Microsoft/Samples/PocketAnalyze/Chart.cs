@@ -374,7 +374,7 @@ namespace Microsoft.Samples.PocketAnalyze
 			}
 			// Rows are 12 pixels apart unless the height limit makes them tighter.
 			// legendHeight/values.Count is integer division.
-			float step = (float)System.Math.Min(legendHeight/values.Count, 12);
+			float step = System.Math.Min(legendHeight/values.Count, 12);
 			int width = 0;
 			int k;
 			for (k=0; k<seriesLabels.Count; k++) {
@@ -434,11 +434,11 @@ namespace Microsoft.Samples.PocketAnalyze
 		/// text remain readable.
 		/// </summary>
 		Color anyLightColor() {
-			return Color.FromArgb((int)random.Next(8)*16+128, (int)random.Next(8)*16+128, (int)random.Next(8)*16+128);
+			return Color.FromArgb(random.Next(8)*16+128, random.Next(8)*16+128, random.Next(8)*16+128);
 		}
 
 		Color anyColor() {
-			return Color.FromArgb((int)random.Next(256), (int)random.Next(256), (int)random.Next(256));
+			return Color.FromArgb(random.Next(256), random.Next(256), random.Next(256));
 		}
 
 		// Implement IDisposable.
