@@ -527,8 +527,7 @@ namespace Logic
 			// When no base currency is selected; always use the system's iso currency symbol (usually USD, EUR, etc)
 			cur.Name = System.Globalization.RegionInfo.CurrentRegion.ISOCurrencySymbol;
 
-			var path = String.Format("/settings/currencies");
-			var currenciesNode = settingsXml.SelectSingleNode(path);
+			var currenciesNode = settingsXml.SelectSingleNode("/settings/currencies");
 			if (currenciesNode != null)
 			{
 				// When a currencies element exists, it must have a default attribute. An empty
