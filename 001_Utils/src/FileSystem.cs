@@ -30,8 +30,7 @@ namespace Utils
                     // prefix is cut off only when present.
                     if (appPath.StartsWith(prefix))
                     {
-                        int prefixLength = prefix.Length;
-                        appPath = appPath.Substring(prefixLength);
+                        appPath = appPath.Substring(prefix.Length);
                     }
                 }
 
