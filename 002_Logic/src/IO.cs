@@ -298,11 +298,11 @@ namespace Logic
 		{
 			using (var fs = File.OpenRead(filePath))
 			{
-				using (var abin = new BinaryReader(fs))
+				using (var binaryReader = new BinaryReader(fs))
 				{
 					// The first string is always the settings. Every string after it is a data
 					// line, read until the stream ends.
-					var settings = abin.ReadString();
+					var settings = binaryReader.ReadString();
 
 					// Both files are overwritten, not merged.
 					using (var writer = new StreamWriter(File.Create(FileSystem.SettingsPath)))
@@ -315,7 +315,7 @@ namespace Logic
 						string line = null;
 						while (fs.Position < fs.Length)
 						{
-							line = abin.ReadString();
+							line = binaryReader.ReadString();
 							writer.WriteLine(line);
 						}
 					}
