@@ -11,8 +11,8 @@ namespace Logic
         /// <summary>
         /// Keeps the causing error as InnerException, preserving its stack trace.
         /// </summary>
-        public PpcExpenseException(string message, Exception innerExeption)
-            : base(message, innerExeption)
+        public PpcExpenseException(string message, Exception innerException)
+            : base(message, innerException)
         {
         }
     }
