@@ -244,8 +244,8 @@ namespace Microsoft.Samples.PocketAnalyze
 			double magnitude = Math.Pow(10, exp);
 			// Values are rescaled to about three significant digits, and every plotted value is
 			// later divided by factor. For example, maxY 4321 gives exp 3, factor 10 and
-			// magnitude 1000, so ceil(4.321)*1000/10 makes maxY 500. For maxY 9999 the result would be 1000, so
-			// factor becomes 100 and maxY becomes 100.
+			// magnitude 1000, so ceil(4.321)*1000/10 makes maxY 500. For maxY 9999 the result
+			// would be 1000, so factor becomes 100 and maxY becomes 100.
 			if (((int)(Math.Ceiling(maxY/magnitude)*magnitude/factor)) == 1000) factor *= 10;
 			maxY = ((int)(Math.Ceiling(maxY/magnitude)*magnitude/factor));
 	
